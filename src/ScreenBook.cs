@@ -94,9 +94,9 @@ public class ScreenBook : ScreenBase
 		// Each page is a spread of two numbers, so page 2 shows 5 and 6.
 		NumLeft.text = (CurrentPage * 2 + 1).ToString();
 		NumRight.text = (CurrentPage * 2 + 2).ToString();
+		SetContent();
 		ButtonLeft.gameObject.SetActive(CurrentPage == 0 ? false : true);
 		ButtonRight.gameObject.SetActive(CurrentPage == NumPages - 1 ? false : true);
-		SetContent();
 	}
 
 	public void SetActualPage()
