@@ -4,7 +4,7 @@ public class Trophy : MonoBehaviour
 {
 	[SerializeField] Sprite[] Sprites;
 	[SerializeField] TextMesh Count;
-	public int Id { get; private set; }
+	private int Id;
 
 	public void SetId(int _id) { Id = _id; }
 

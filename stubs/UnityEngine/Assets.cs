@@ -56,14 +56,6 @@ namespace UnityEngine
 
 		public static void SetInt(string _key, int _value) => SetString(_key, _value.ToString(CultureInfo.InvariantCulture));
 
-		public static bool HasKey(string _key) => All.ContainsKey(_key);
-
-		public static void DeleteKey(string _key)
-		{
-			All.Remove(_key);
-			Save();
-		}
-
 		public static void DeleteAll()
 		{
 			All.Clear();

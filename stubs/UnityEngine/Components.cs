@@ -138,16 +138,15 @@ namespace UnityEngine
 		public float volume = 1;
 		public bool loop;
 
-		public bool isPlaying { get; private set; }
-
 		public void Play()
 		{
-			isPlaying = clip != null;
-			if (isPlaying)
+			if (clip != null)
 				Console.WriteLine("music: " + clip.name);
 		}
 
-		public void Stop() => isPlaying = false;
+		public void Stop()
+		{
+		}
 
 		public void PlayOneShot(AudioClip _clip, float _volumeScale = 1)
 		{

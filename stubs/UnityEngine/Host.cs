@@ -140,15 +140,13 @@ namespace UnityEngine
 
 		public static void OnClick(Button _button, Component _target, string _method) => _button.onClick.Calls.Add((_target, _method));
 
-		internal static void Load(string _name, LoadSceneMode _mode)
+		internal static void Load(string _name)
 		{
 			if (!Scenery.TryGetValue(_name, out Action build))
 			{
 				Console.WriteLine("Scene '" + _name + "' is not registered");
 				return;
 			}
-			if (_mode == LoadSceneMode.Single)
-				Scenes.ToList().ForEach(Unload);
 			Scene scene = new Scene(_name);
 			int first = Scripts.Count;
 			Scenes.Add(scene);

@@ -175,8 +175,6 @@ namespace UnityEngine
 		public void CancelInvoke() => Host.Jobs.RemoveAll(_job => ReferenceEquals(_job.Owner, this) && _job.Method != null);
 
 		public void StartCoroutine(IEnumerator _routine) => Host.Step(this, _routine);
-
-		public void StopAllCoroutines() => Host.Jobs.RemoveAll(_job => ReferenceEquals(_job.Owner, this) && _job.Routine != null);
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Additive = 1 }
 
 	public struct Scene
 	{
@@ -38,7 +38,7 @@ namespace UnityEngine.SceneManagement
 
 	public static class SceneManager
 	{
-		public static void LoadSceneAsync(string _name, LoadSceneMode _mode) => Host.Load(_name, _mode);
+		public static void LoadSceneAsync(string _name, LoadSceneMode _mode) => Host.Load(_name);
 
 		public static void UnloadSceneAsync(string _name) => Host.Unload(Host.Scenes.FirstOrDefault(_scene => _scene.name == _name));
 

@@ -114,25 +114,9 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = MathF.PI;
-
 		public static float Abs(float _f) => Math.Abs(_f);
 
 		public static float Atan(float _f) => MathF.Atan(_f);
-
-		public static float Sin(float _f) => MathF.Sin(_f);
-
-		public static float Cos(float _f) => MathF.Cos(_f);
-
-		public static float Min(float _a, float _b) => Math.Min(_a, _b);
-
-		public static float Max(float _a, float _b) => Math.Max(_a, _b);
-
-		public static float Clamp(float _value, float _min, float _max) => Math.Clamp(_value, _min, _max);
-
-		public static float Lerp(float _a, float _b, float _t) => _a + (_b - _a) * Math.Clamp(_t, 0, 1);
-
-		public static int RoundToInt(float _f) => (int)MathF.Round(_f);
 	}
 
 	public static class Random
@@ -150,11 +134,9 @@ namespace UnityEngine
 		public static float timeScale = 1;
 
 		public static float deltaTime => timeScale / 30;
-
-		public static float time => (float)Now;
 	}
 
-	public enum KeyCode { None, Return, Escape, Space, KeypadPlus, KeypadMinus, LeftShift, RightShift, LeftControl, RightControl }
+	public enum KeyCode { None, KeypadPlus, KeypadMinus, LeftShift, RightShift, LeftControl, RightControl }
 
 	public static class Input
 	{
