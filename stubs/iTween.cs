@@ -2,7 +2,6 @@
 // iTween component on the tweened object, advanced by its own Update.
 using System;
 using System.Collections;
-using System.Reflection;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
@@ -12,7 +11,7 @@ public class iTween : MonoBehaviour
 	enum Kind { Value, Move, Scale, Rotate, Add, Color }
 
 	Kind Mode;
-	bool From, Begun, Done, Local, RoundUp;
+	bool From, Begun, Done, Local;
 	Hashtable Args;
 	float Clock;
 	int Mask;
@@ -131,7 +130,6 @@ public class iTween : MonoBehaviour
 				now = new Vector3(Num("from", 0), 0, 0);
 				to = new Vector3(Num("to", 0), 0, 0);
 				Mask = 1;
-				RoundUp = Args["onupdate"] is string method && ParamOf(Target("onupdatetarget"), method) == typeof(int);
 				break;
 			case Kind.Color:
 				to = new Vector3(Num("a", Num("alpha", now.x)), 0, 0);
@@ -170,24 +168,6 @@ public class iTween : MonoBehaviour
 
 	static float Turn(float _from, float _to) => ((_to - _from) % 360 + 540) % 360 - 180;
 
-	static Type ParamOf(GameObject _target, string _method)
-	{
-		foreach (MonoBehaviour script in _target.GetComponents<MonoBehaviour>())
-		{
-			for (Type type = script.GetType(); type != null; type = type.BaseType)
-			{
-				foreach (MethodInfo info in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (info.Name == _method && info.GetParameters().Length == 1)
-					{
-						return info.GetParameters()[0].ParameterType;
-					}
-				}
-			}
-		}
-		return typeof(float);
-	}
-
 	Vector3 Read()
 	{
 		switch (Mode)
@@ -211,7 +191,7 @@ public class iTween : MonoBehaviour
 			}
 			else if (Args["onupdate"] is string method)
 			{
-				Target("onupdatetarget").SendMessage(method, RoundUp ? (object)(int)MathF.Round(value) : value);
+				Target("onupdatetarget").SendMessage(method, value);
 			}
 			return;
 		}
