@@ -120,7 +120,7 @@ public class ScreenBook : ScreenBase
 		// selects a WikiIcons entry, 1-based.
 		if (num == 7)
 		{
-			SetContent();
+			Shift();
 		}
 		else
 		{

@@ -47,7 +47,7 @@ public class ScreenFree : ScreenBase
 		base.Start();
 		// Integer division picks the page holding the level to load. Example: level 14 with 12 per
 		// page gives page 1.
-		Shift(Reg.LevelToLoad / PicsOnPage, true);
+		Shift((Reg.LevelToLoad - 1) / PicsOnPage, true);
 		Reg.SaveGame();
 	}
 

@@ -316,7 +316,7 @@ public class ScreenShop : ScreenBase
 					{
 						// With Shift+Ctrl, keypad plus or minus changes coins by 1000, kept
 						// between 0 and 99000.
-						Reg.Coins.x = (Reg.Coins.x < 99000 ? Reg.Coins.x + 1000 : 99000);
+						Reg.Coins.x = System.Math.Min(Reg.Coins.x + 1000, 99000);
 						UpdateAll();
 					}
 					else

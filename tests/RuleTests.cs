@@ -113,6 +113,9 @@ public class RuleTests : GameTest
 		Assert.Equal("1500", Text("bank"));
 		Do("keys LeftShift LeftControl KeypadMinus", "keys LeftShift LeftControl KeypadMinus");
 		Assert.Equal(0, Reg.Coins.x);
+		Reg.Coins.x = 98030;
+		Do("keys LeftShift LeftControl KeypadPlus");
+		Assert.Equal(99000, Reg.Coins.x);
 	}
 
 	[Fact]
@@ -132,6 +135,18 @@ public class RuleTests : GameTest
 		Assert.Equal(Loc.GetString("FREE_LOCKED"), Text("label_0"));
 	}
 
+	[Fact]
+	public void FreePlayOpensOnThePageOfTheLevelToLoad()
+	{
+		Reg.LevelToLoad = 12;
+		Open("ScreenFree");
+		Assert.Equal("1/10", Text("pages"));
+		Do("click button_back");
+		Reg.LevelToLoad = 120;
+		Do("click button_free");
+		Assert.Equal("10/10", Text("pages"));
+	}
+
 	static string[] Kids(int _frame)
 	{
 		Transform frame = Find("frame", _frame).transform;
@@ -149,6 +164,9 @@ public class RuleTests : GameTest
 		Assert.Null(Find("button_right"));
 		Find("ScreenBook").SendMessage("ShiftRight");
 		Assert.Equal("3", Text("num_left"));
+		Do("click bookmark_1", "click bookmark_7");
+		Assert.Null(Find("button_right"));
+		Assert.NotNull(Find("button_left"));
 	}
 
 	[Fact]
