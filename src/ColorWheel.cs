@@ -17,7 +17,7 @@ public class ColorWheel : MonoBehaviour {
 		new Vector3(0.0f, 0.35f, 0.6f)
 	};
 
-	private int NoRotate = 0;
+	private float NoRotate = 0;
 
 
 	// Use this for initialization
@@ -54,7 +54,7 @@ public class ColorWheel : MonoBehaviour {
 			return false;
 		// Already turned to this button (either as a negative angle or its wrapped positive form),
 		// so nothing moves and no colour is set.
-		if (angle_next == (-_button_id)*angle_step || angle_next == 360 + (_button_id)*angle_step)
+		if (angle_next == (-_button_id)*angle_step || angle_next == 360 - (_button_id)*angle_step)
 			return false;
 		
 		angle_next = -_button_id*angle_step;
@@ -123,7 +123,7 @@ public class ColorWheel : MonoBehaviour {
 		}
 	}
 
-	private void WaitRotate(int _norotate){
+	private void WaitRotate(float _norotate){
 		NoRotate = _norotate;
 	}
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 
 /// <summary>
@@ -76,8 +77,8 @@ public class ScreenComix : ScreenBase
 				spr.sprite = tmp_sprite;
 				spr.name = obj.name;
 				// Each strip gets its own band of sorting orders from 30 up, so later strips draw
-				// above earlier ones (this holds while strip lengths are equal).
-				spr.sortingOrder = 30 + _num * strip_data.Length + i;
+				// above earlier ones.
+				spr.sortingOrder = 30 + Config.Strips.Take(_num).Sum(_strip => _strip.Length) + i;
 				spr.material.color = new Color(spr.material.color.r, spr.material.color.g, spr.material.color.b, 0);
 				// When a name repeats, its slot in the strip stays null but the new sprite is
 				// still instantiated. The fade loop and renderer lookups skip those null slots.
@@ -138,12 +139,11 @@ public class ScreenComix : ScreenBase
 						case "move":
 							if (anim.duration == 0)
 							{
-								obj.transform.position = Reg.UnityPos(anim.x, anim.y);
+								obj.transform.position = Reg.UnityPos(anim.x + obj.sprite.rect.width / 2 + 171, anim.y + obj.sprite.rect.height / 2);
 							}
 							else
 							{
-								// The "move" tween target uses the same centre and 171 offset as
-								// placement, but the instant move sets the raw coordinates.
+								// Both moves use the same centre and 171 offset as placement.
 								iTween.MoveTo(obj.gameObject, iTween.Hash("x", Reg.UnityX(anim.x + obj.sprite.rect.width / 2 + 171), "y", Reg.UnityY(anim.y + obj.sprite.rect.height / 2),
 													 "time", anim.duration, "delay", anim.start_time, "easetype", iTween.EaseType.linear));
 							}
@@ -156,7 +156,7 @@ public class ScreenComix : ScreenBase
 							else
 							{
 								iTween.ValueTo(obj.gameObject, iTween.Hash(
-													"from", obj.color.a, "to", anim.alpha, "time", Reg.BlendDuration, "easetype", iTween.EaseType.linear,
+													"from", obj.color.a, "to", anim.alpha, "time", anim.duration, "delay", anim.start_time, "easetype", iTween.EaseType.linear,
 													"onupdatetarget", gameObject, "onupdate", new Action<float>((_alpha) => obj.color = new Color(obj.color.r, obj.color.g, obj.color.b, _alpha))));
 							}
 							break;
@@ -216,6 +216,8 @@ public class ScreenComix : ScreenBase
 
     void Next()
     {
+        if (CurrentStrip >= ComixStrips.Length)
+            return;
         try
         {
             // The post-increment makes CurrentStrip the count of strips shown, which ShowText and

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 
 /// <summary>
-/// Has the same paging layout as the free screen, but Start never fills Pages or LevelIcons.
+/// Has the same paging layout as the free screen; Start builds the first page, Shift the others.
 /// </summary>
 public class ScreenHelp : ScreenBase
 {
@@ -27,7 +27,13 @@ public class ScreenHelp : ScreenBase
 	protected override void Start()
 	{
 		LabelTitle.text = Loc.GetString("HELP");
+		Reg.PreCaching("ScreenFree");
+		Offset_X = -1.5f * Shift_X;
+		Offset_Y = 1.7f;
+		LevelIcons = Reg.CachedIcons;
+		Pages = new List<List<SpriteButtonFrame>> { PlacePage(0) };
 		base.Start();
+		Shift(0);
 	}
 
 	protected override void Close()

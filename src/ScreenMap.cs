@@ -59,6 +59,7 @@ public class ScreenMap : ScreenBase
 		}
 		else
 		{
+			Reg.ScrollUp = false;
 			EnableDisablePoints();
 		}
 
@@ -164,9 +165,9 @@ public class ScreenMap : ScreenBase
 		// Coins.y holds the last shown value, so the count-up plays once per change.
 		Reg.Coins.y = Reg.Coins.x;
 	}
-	void SetBank(int _value)
+	void SetBank(float _value)
 	{
-		Bank.text = _value.ToString();
+		Bank.text = ((int)_value).ToString();
 	}
 
 	void SetScrollButtonActive(bool _active)

@@ -96,9 +96,9 @@ public class ScreenShop : ScreenBase
 		Reg.Coins.y = Reg.Coins.x;
 	}
 
-	void SetBank(int _value)
+	void SetBank(float _value)
 	{
-		Bank.text = _value.ToString();
+		Bank.text = ((int)_value).ToString();
 	}
 
 	void SetQuad(int _num_quad)
@@ -192,13 +192,15 @@ public class ScreenShop : ScreenBase
 		int price = Config.Upgrades[_num_decor + NumBuffs].price[1];
 		Reg.Bank -= price;
 		Reg.UpDecors[_num_decor] = 1;
-		SpriteRenderer decor = Decorations[_num_decor][0];
-		decor.material.color = new Color(1, 1, 1, 0);
-		decor.transform.localScale = new Vector2(0.5f, 0.5f);
-		decor.gameObject.SetActive(true);
-		iTween.ColorTo(decor.gameObject, iTween.Hash("a", 1, "time", 0.5f, "easetype", iTween.EaseType.easeInOutSine));
-		iTween.ScaleTo(decor.gameObject, iTween.Hash("scale", new Vector3(1, 1, 0), "time", 1.2f, "easetype", iTween.EaseType.easeOutElastic));
-		ParticlesFire(decor);
+		foreach(SpriteRenderer decor in Decorations[_num_decor])
+		{
+			decor.material.color = new Color(1, 1, 1, 0);
+			decor.transform.localScale = new Vector2(0.5f, 0.5f);
+			decor.gameObject.SetActive(true);
+			iTween.ColorTo(decor.gameObject, iTween.Hash("a", 1, "time", 0.5f, "easetype", iTween.EaseType.easeInOutSine));
+			iTween.ScaleTo(decor.gameObject, iTween.Hash("scale", new Vector3(1, 1, 0), "time", 1.2f, "easetype", iTween.EaseType.easeOutElastic));
+			ParticlesFire(decor);
+		}
 		UpdateAll();
 	}
 

@@ -116,11 +116,11 @@ public class WSummary : WBase
     /// Counts down: with 3 stars, calls with 3, 2, 1 show Stars[0], Stars[1], Stars[2]; at 0 the
     /// chain ends.
     /// </summary>
-    private void OpenStar(int _star)
+    private void OpenStar(float _star)
     {
         if (_star > 0)
         {
-            GameObject stars = Stars[StarsCount - _star].gameObject;
+            GameObject stars = Stars[StarsCount - (int)_star].gameObject;
             stars.SetActive(true);
             stars.transform.localScale = new Vector2(0, 0);
             iTween.ScaleTo(stars, iTween.Hash(

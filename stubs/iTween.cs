@@ -23,7 +23,8 @@ public class iTween : MonoBehaviour
 		Hashtable hash = new Hashtable(StringComparer.OrdinalIgnoreCase);
 		for (int i = 0; i + 1 < _args.Length; i += 2)
 		{
-			hash[_args[i]] = _args[i + 1];
+			// Numbers are kept as floats, as iTween keeps them, so callbacks get floats.
+			hash[_args[i]] = _args[i + 1] is int or double ? Convert.ToSingle(_args[i + 1]) : _args[i + 1];
 		}
 		return hash;
 	}

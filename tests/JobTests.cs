@@ -107,6 +107,8 @@ public class JobTests : GameTest
 		Do("click button_back");
 		Assert.Equal("ScreenMain", Active);
 		Assert.Contains(",700,", PlayerPrefs.GetString("player_Ann"));
+		Do("click button_play", "click button_close", "click point 2");
+		Assert.Equal("ScreenMosaics", Active);
 	}
 
 	[Fact]
@@ -168,6 +170,8 @@ public class JobTests : GameTest
 		Assert.NotNull(Find("decor_1a"));
 		Assert.Equal(1000 - Config.Upgrades[0].price[1] - Config.Upgrades[4].price[1], Reg.Coins.x);
 		Assert.Equal("icon_2", Find("button_decor_1").transform.GetChild(0).GetComponent<SpriteRenderer>().sprite.name);
+		Do("click button_decor_2", "click button_upgrade");
+		Assert.NotNull(Find("decor_2b"));
 	}
 
 	[Fact]
@@ -199,9 +203,13 @@ public class JobTests : GameTest
 		Assert.Equal(1, Find("c1_s1_bg").GetComponent<SpriteRenderer>().material.color.a);
 		Do("click ScreenComix");
 		Assert.Equal(Loc.GetString("COMICS_1_2"), Text("story_text"));
+		Assert.Equal(Reg.UnityX(571 + 50 + 171), Find("c1_s2_hero").transform.position.x, 3);
 		Assert.Contains("sound: snd_", Heard(() => Do("click button_next")));
+		Assert.Equal(0.8f, Find("c1_s3_bg").GetComponent<SpriteRenderer>().color.a, 1);
 		Assert.Null(Find("button_next"));
 		Assert.Equal(6, Find("button_back").transform.position.x, 3);
+		Do("click ScreenComix");
+		Assert.Equal(Loc.GetString("COMICS_1_3"), Text("story_text"));
 		Do("click button_back");
 		Assert.Equal("ScreenMap", Active);
 	}

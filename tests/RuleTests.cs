@@ -28,6 +28,19 @@ public class RuleTests : GameTest
 		Assert.Single(level.GetComponentsInChildren<Digit>(), _digit => _digit.IsStriked);
 	}
 
+	[Fact]
+	public void TheWheelTakesNoOtherColourWhileItTurns()
+	{
+		Reg.LevelToLoad = 3;
+		Open("ScreenMosaics");
+		Host.Click(Find("color_2"));
+		Host.Frame();
+		Host.Click(Find("color_3"));
+		Host.Run(0.3f);
+		Assert.True(Find("color_2").transform.GetChild(0).GetComponent<SpriteRenderer>().enabled);
+		Assert.False(Find("color_3").transform.GetChild(0).GetComponent<SpriteRenderer>().enabled);
+	}
+
 	[Theory]
 	[InlineData(2, 2)]
 	[InlineData(3, 1)]
@@ -145,6 +158,17 @@ public class RuleTests : GameTest
 		Reg.LevelToLoad = 120;
 		Do("click button_free");
 		Assert.Equal("10/10", Text("pages"));
+	}
+
+	[Fact]
+	public void HelpScreenTurnsItsPages()
+	{
+		Open("ScreenHelp");
+		Assert.Null(Find("button_left"));
+		Do("click button_right");
+		Assert.Equal("2/10", Text("pages"));
+		Do("click button_left");
+		Assert.Equal("1/10", Text("pages"));
 	}
 
 	static string[] Kids(int _frame)

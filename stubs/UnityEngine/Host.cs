@@ -252,14 +252,15 @@ namespace UnityEngine
 		}
 
 		// Calls the method of that name (any visibility, base classes too) as SendMessage does: one
-		// without parameters gets none, one with a parameter gets the value or its default.
+		// without parameters gets none, one with a parameter gets the value or its default. The value
+		// is not converted, so a float sent to an int parameter fails.
 		internal static bool Call(Object _target, string _method, object _value)
 		{
 			MethodInfo method = Method(_target.GetType(), _method, _value != null);
 			if (method == null)
 				return false;
 			ParameterInfo[] info = method.GetParameters();
-			object[] args = info.Length == 0 ? null : new[] { _value == null ? (info[0].HasDefaultValue ? info[0].DefaultValue : null) : Fit(info[0].ParameterType, _value) };
+			object[] args = info.Length == 0 ? null : new[] { _value == null ? (info[0].HasDefaultValue ? info[0].DefaultValue : null) : _value };
 			Guard(() => method.Invoke(_target, BindingFlags.DoNotWrapExceptions, null, args, null));
 			return true;
 		}
