@@ -119,7 +119,7 @@ public class ScreenBase : MonoBehaviour
 				int numberParticlesAlive = ps.GetParticles(particles);
 				for (int i = 0; i < numberParticlesAlive; i++)
 				{
-					particles[i].startColor = new Color(particles[i].startColor.r, particles[i].startColor.g, (float)particles[i].startColor.b, _alpha);
+					particles[i].startColor = new Color(particles[i].startColor.r, particles[i].startColor.g, particles[i].startColor.b, _alpha);
 				}
 				ps.SetParticles(particles, numberParticlesAlive);
 			}

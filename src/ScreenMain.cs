@@ -48,7 +48,7 @@ public class ScreenMain : ScreenBase
 		byte[] bytes = System.IO.File.ReadAllBytes(Application.streamingAssetsPath + "/gfx/logo/game_logo.png");
 		Texture2D texture = new Texture2D(2, 2, TextureFormat.ARGB32, false);
 		texture.LoadImage(bytes);
-		texture.name = System.IO.Path.GetFileNameWithoutExtension("logo");
+		texture.name = "logo";
 		SpriteRenderer sprRnd = GameObject.Find("game_logo").GetComponent<SpriteRenderer>();
 		if(texture != null && sprRnd != null)
 		{

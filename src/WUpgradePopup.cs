@@ -148,7 +148,7 @@ public class WUpgradePopup : MonoBehaviour
         cg = GetComponent<CanvasGroup>();
         cg.alpha = 0;
         // Index 1 is the first nested Canvas, because the popup's own Canvas is returned first.
-        window = cg.GetComponentsInChildren<Canvas>()[1] as Component;
+        window = cg.GetComponentsInChildren<Canvas>()[1];
         // Starts at 0.75 so Open can scale the window up to full size.
         window.transform.localScale = new Vector3(0.75f, 0.75f, 1.0f);
     }
