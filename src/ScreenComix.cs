@@ -106,11 +106,11 @@ public class ScreenComix : ScreenBase
 		CreateStrip(_num);
 
         
-        foreach (SpriteRenderer fake in ComixStrips[_num])
+        foreach (SpriteRenderer spr in ComixStrips[_num])
         {
-            if (fake != null)
+            if (spr != null)
             {
-                iTween.ColorTo(fake.gameObject, iTween.Hash("a", 1f, "time", 0.5f, "easetype", iTween.EaseType.linear));
+                iTween.ColorTo(spr.gameObject, iTween.Hash("a", 1f, "time", 0.5f, "easetype", iTween.EaseType.linear));
             }
         }
         foreach (var anim in Config.Animations[_num])

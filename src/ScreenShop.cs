@@ -241,8 +241,8 @@ public class ScreenShop : ScreenBase
 		// Trophies are fetched again so indices follow the current child order.
 		Trophies = GetComponentsInChildren<Trophy>();
 		int count_hints = 0, count_mist = 0;
-		foreach(int mist in Reg.LevelHints)
-			if(mist == 0)
+		foreach(int hint in Reg.LevelHints)
+			if(hint == 0)
 				count_hints++;
 		foreach(int mist in Reg.LevelMists)
 			if(mist == 0)

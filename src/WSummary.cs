@@ -42,11 +42,11 @@ public class WSummary : WBase
 
             labels = new string[] { "LEVEL", "", "TRY_AGAIN", "" };
 
-            Image[] comicses = GetComponentsInChildren<Image>();
+            Image[] images = GetComponentsInChildren<Image>();
             // Turns off every child image except the first two and the last two.
-            for (int i = 2; i < comicses.Length - 2; i++)
+            for (int i = 2; i < images.Length - 2; i++)
             {
-                comicses[i].gameObject.SetActive(false);
+                images[i].gameObject.SetActive(false);
             }
             // Called only after labels is set, so base setup uses the retry labels.
             base.Start();
@@ -120,10 +120,10 @@ public class WSummary : WBase
     {
         if (_star > 0)
         {
-            GameObject stars = Stars[StarsCount - (int)_star].gameObject;
-            stars.SetActive(true);
-            stars.transform.localScale = new Vector2(0, 0);
-            iTween.ScaleTo(stars, iTween.Hash(
+            GameObject star = Stars[StarsCount - (int)_star].gameObject;
+            star.SetActive(true);
+            star.transform.localScale = new Vector2(0, 0);
+            iTween.ScaleTo(star, iTween.Hash(
                 "x", 1f,
                 "y", 1f,
                 "time", 1.1f,
@@ -133,7 +133,7 @@ public class WSummary : WBase
                 "oncompleteparams", _star - 1,
                 "oncompletetarget", gameObject));
 
-            ParticleSystem ps = Instantiate(Resources.Load<ParticleSystem>("ParticlesRing"), stars.transform.position, new Quaternion(), stars.transform);
+            ParticleSystem ps = Instantiate(Resources.Load<ParticleSystem>("ParticlesRing"), star.transform.position, new Quaternion(), star.transform);
             // High sorting order keeps the particles drawn above the UI images.
             ps.GetComponent<Renderer>().sortingOrder = 200;
 
