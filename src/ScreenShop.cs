@@ -85,7 +85,7 @@ public class ScreenShop : ScreenBase
 		int decor = int.Parse(_num_decor);
 		WUpgradePopup popup = Instantiate(Reg.WindowUpgradeCached, transform);
 		// Decoration prices follow the four buff entries in Config.Upgrades.
-		popup.Setup(gameObject, false, decor, Config.Upgrades[decor + 4].price[1]);
+		popup.Setup(gameObject, false, decor, Config.Upgrades[decor + NumBuffs].price[1]);
 	}
 
 	void UpdateBank()
@@ -220,9 +220,9 @@ public class ScreenShop : ScreenBase
 			for(int i = 0; i < Reg.UpDecors.Length; ++i)
 			{
 				if(Reg.UpDecors[i] == 0)
-					return i/4;
+					return i/NumInQuad;
 			}
-			return (Reg.UpDecors.Length - 1)/4;
+			return (Reg.UpDecors.Length - 1)/NumInQuad;
 		}
 	}
 
