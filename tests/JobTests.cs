@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job of the design's list, driven as the player drives the game.
+/// One test for each thing a user does, driven as the player drives the game.
 /// </summary>
 public class JobTests : GameTest
 {
