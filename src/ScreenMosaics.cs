@@ -180,8 +180,6 @@ public class ScreenMosaics : ScreenBase
 		Reg.Coins.x += 10 * stars;
 		if (Reg.IsFree)
 		{
-			if (Reg.FreeLevels == null || Reg.FreeLevels.Length == 0)
-				Reg.FreeLevels = new int[Reg.LevelsTotal];
 			if (Reg.FreeLevels[i] == 0)
 				Reg.FreeLevels[i] = 1;
 		}

@@ -57,6 +57,7 @@ public class RuleTests : GameTest
 		Reg.LevelStars[1] = 3;
 		Reg.LevelMists[1] = 0;
 		Reg.IsFree = true;
+		Reg.FreeLevels = new int[Reg.LevelsTotal];
 		Play(2, 3);
 		Assert.Equal(new[] { 3, 0, 5, 1 }, new[] { Reg.LevelStars[1], Reg.LevelMists[1], Reg.LevelMax, Reg.FreeLevels[1] });
 		Do("click button_close");
